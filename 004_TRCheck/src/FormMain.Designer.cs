@@ -151,6 +151,7 @@ namespace TRCheck
             this.minButton.Name = "minButton";
             this.minButton.TabStop = false;
             this.minButton.UseVisualStyleBackColor = false;
+            this.minButton.Click += new System.EventHandler(this.buttonMin_Click);
             // 
             // closeButton
             // 

@@ -132,10 +132,11 @@ namespace TRCheck
                 // ABC123.
                 string[] strAry = text.Split(separator, StringSplitOptions.RemoveEmptyEntries);
                 text = GetLongest(strAry);
-                if (!string.IsNullOrEmpty(text))
+                if (!string.IsNullOrEmpty(text) && !"CLOSE".StartsWith(text))
                 {
-                    // After this step the result never holds the letters O or I. For example,
-                    // "AB1O" becomes "AB10".
+                    // After this step the result holds no O or I, except while it spells the
+                    // start of CLOSE, so that CLOSE can be typed. For example, "AB1O" becomes
+                    // "AB10".
                     text = text.Replace("O", "0").Replace("I", "L");
                 }
 

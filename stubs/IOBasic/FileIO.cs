@@ -97,14 +97,15 @@ namespace IOBasic
         }
 
         /// <summary>
-        /// Opens the log folder in the desktop shell; false when it cannot.
+        /// Opens the log folder in the desktop shell (explorer.exe on Windows, xdg-open elsewhere);
+        /// false when it cannot.
         /// </summary>
         public static bool OpenLogFolder()
         {
             try
             {
                 CreateLogFolder();
-                Process.Start(LogFolder);
+                Process.Start(Path.DirectorySeparatorChar == '\\' ? "explorer.exe" : "xdg-open", "\"" + LogFolder + "\"");
                 return true;
             }
             catch (Exception e)
