@@ -2,6 +2,27 @@ using System.Collections.Generic;
 
 namespace DriversSetup
 {
+    class BasicData
+    {
+        public enum DriverNecessity
+        {
+            Required,
+            Optional,
+        }
+
+        /// <summary>
+        /// NoDevice: the driver's hardware is not in this machine, so it is not installed.
+        /// </summary>
+        public enum InstallStatus
+        {
+            Ready,
+            NoDevice,
+            Installing,
+            Installed,
+            Failed,
+        }
+    }
+
     /// <summary>
     /// Holds one driver package's setup data and its install status as shown in the list.
     /// </summary>
