@@ -34,7 +34,7 @@ namespace DriversSetup
             labelOS.Text = opt.OSVersionString;
             labelBIOS.Text = opt.BIOSString;
 
-            string failed = CheckPackage();
+            string failed = CheckPackage(opt);
             if (failed != null)
             {
                 MessageBox.Show(failed, Text, MessageBoxButtons.OK, MessageBoxIcon.Stop);
@@ -61,7 +61,7 @@ namespace DriversSetup
         /// Checks the driver package's targets against this machine, as settings.ini's [SKIP]
         /// allows. Returns the message naming what failed, or null when all fits.
         /// </summary>
-        private string CheckPackage()
+        internal static string CheckPackage(Operation opt)
         {
             if (!opt.IsSkipOS() && opt.CheckOS(DriversController.Target("OS")) != DetectBasic.OSType.Compatible)
             {
