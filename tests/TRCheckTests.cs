@@ -219,6 +219,38 @@ namespace Tests
         }
 
         [Fact]
+        public void SerialNumberBoxShowsTheSNAndCLOSEHidesIt()
+        {
+            var form = new FormMain();
+            Func<string, Control> control = name => (Control)typeof(FormMain).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            typeof(FormMain).GetField("opt", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, new Operation());
+            TestEnvironment.AnswerMessages(DialogResult.OK, () => typeof(FormMain).GetMethod("InitPCInfo", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null));
+            Control box = control("textBoxSN");
+
+            box.Text = "sn: dn15a2000123";
+            Assert.Equal("DN15A2000123", box.Text);
+            Assert.Equal("Model: Nova 15 DN15-A2", control("labelModel").Text);
+            Assert.Equal("i7-1260P", control("labelCPU").Text);
+            Assert.Equal("2023/03/14", control("labelDate").Text);
+            Assert.True(control("labelDate").Font.Underline);
+
+            box.Text = "DN15A2999999";
+            Assert.Equal("ERROR", control("labelDate").Text);
+            Assert.Equal("CPU: 12th Gen Intel(R) Core(TM) i7-1260P", control("labelCPU").Text);
+
+            // Out of the hidden form, the box's and the date's own visibility can be read.
+            form.Controls.Remove(box);
+            form.Controls.Remove(control("labelDate"));
+            box.Visible = control("labelDate").Visible = true;
+            foreach (string typed in new[] { "c", "cl", "clo", "clos", "close" })
+            {
+                box.Text = typed;
+            }
+            Assert.False(box.Visible || control("labelDate").Visible);
+            Assert.Equal("Model: DALRAVIA Nova 15 DN15-A2", control("labelModel").Text);
+        }
+
+        [Fact]
         public void TypedSerialNumbersAreCleanedAndCLOSESurvivesTyping()
         {
             var form = (FormMain)FormatterServices.GetUninitializedObject(typeof(FormMain));
