@@ -35,7 +35,7 @@ namespace DriversSetup
                 {
                     Name = Value(section, "Name"),
                     Level = level,
-                    Directory = FileIO.Resolve(FileIO.Combine(PackageDir, Value(section, "Directory"))),
+                    Directory = System.IO.Path.GetFullPath(FileIO.Combine(PackageDir, Value(section, "Directory"))),
                     Path = Value(section, "Path"),
                     Arg = Value(section, "Arg"),
                     Rem = Value(section, "Rem"),

@@ -17,11 +17,11 @@ namespace DetectBase
         /// <summary>
         /// Windows builds the OS check knows.
         /// </summary>
-        public const int MinWin10Build = 19041;
-        public const int Win11Build = 22000;
-        public const int MinWin11Build = 22621;
-        public const int LatestReleaseBuild = 26100;
-        public const string Brand = "DALRAVIA";
+        private const int MinWin10Build = 19041;
+        private const int Win11Build = 22000;
+        private const int MinWin11Build = 22621;
+        private const int LatestReleaseBuild = 26100;
+        private const string Brand = "DALRAVIA";
 
         private readonly Dictionary<string, string> machine;
         private readonly string[] hardIDs;

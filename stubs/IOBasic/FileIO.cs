@@ -28,7 +28,7 @@ namespace IOBasic
         /// <summary>
         /// Turns a path written with backslashes into one this system can open.
         /// </summary>
-        public static string Resolve(string path)
+        private static string Resolve(string path)
         {
             return Path.GetFullPath(path.Replace('\\', Path.DirectorySeparatorChar));
         }

@@ -7,7 +7,7 @@ namespace IOBasic
 {
     public static class Language
     {
-        public const string DefaultLanguage = "en-US";
+        private const string DefaultLanguage = "en-US";
 
         public static string GetDisplayLanguage()
         {
