@@ -12,7 +12,7 @@ namespace IOBasic
         /// C:\log on Windows; elsewhere the folder named by IOBASIC_LOG_DIR, or "log" in the temp
         /// folder.
         /// </summary>
-        public static string LogFolder
+        private static string LogFolder
         {
             get
             {
