@@ -102,9 +102,8 @@ namespace SetStart
                     Process process = new Process();
 
                     DirectoryInfo dir_System = new DirectoryInfo(Environment.SystemDirectory).Root;
-                    // If ProgramW6432 is unset, this constructor throws and the catch below only
-                    // logs it, so nothing is started.
-                    DirectoryInfo dir_ProgramFiles = new DirectoryInfo(Environment.GetEnvironmentVariable("ProgramW6432"));
+                    // ProgramW6432 is unset on 32-bit Windows, where Program Files is the only one.
+                    DirectoryInfo dir_ProgramFiles = new DirectoryInfo(Environment.GetEnvironmentVariable("ProgramW6432") ?? Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles));
 
                     // A fileFlag of 1 or 2 comes from CheckFile or the file-name rules, and 3 from
                     // the check-tool rule. A fileFlag of -1 or 0 falls through to default.
@@ -127,15 +126,14 @@ namespace SetStart
                                 new FileInfo(FileIO.Combine(dir_ProgramFiles.FullName, "DALRAVIA\\TRCheck.exe"))
                             };
 
-                            // Walks adjacent pairs. When both files exist, the later-accessed one
-                            // sets index; otherwise whichever one exists does. If none exist,
-                            // index stays 0, Start throws, and the error is only logged.
+                            // index keeps the most recently accessed of the files that exist. If
+                            // none exist, index stays 0, Start throws, and the error is only logged.
                             int index = 0;
                             for (int i = 1; i < fileInfo.Length; i++)
                             {
-                                if (fileInfo[i].Exists && fileInfo[i - 1].Exists)
+                                if (fileInfo[i].Exists && fileInfo[index].Exists)
                                 {
-                                    if (fileInfo[i].LastAccessTime > fileInfo[i - 1].LastAccessTime)
+                                    if (fileInfo[i].LastAccessTime > fileInfo[index].LastAccessTime)
                                     {
                                         index = i;
                                     }
@@ -143,10 +141,6 @@ namespace SetStart
                                 else if (fileInfo[i].Exists)
                                 {
                                     index = i;
-                                }
-                                else if (fileInfo[i - 1].Exists)
-                                {
-                                    index = i - 1;
                                 }
                             }
                             process.StartInfo.FileName = fileInfo[index].FullName;
@@ -212,11 +206,17 @@ namespace SetStart
         public static int GetParentProcess(int pid)
         {
             //获取指定进程
-            ManagementObjectSearcher mos = new ManagementObjectSearcher("Select * From Win32_Process Where ProcessID=" + pid);
-            //返回结果里面的det对象是父进程就是返回的那个Id
-            foreach (ManagementObject mo in mos.Get())
+            using (ManagementObjectSearcher mos = new ManagementObjectSearcher("Select * From Win32_Process Where ProcessID=" + pid))
+            using (ManagementObjectCollection moc = mos.Get())
             {
-                return (Convert.ToInt32(mo["ParentProcessId"]));
+                //返回结果里面的det对象是父进程就是返回的那个Id
+                foreach (ManagementObject mo in moc)
+                {
+                    using (mo)
+                    {
+                        return (Convert.ToInt32(mo["ParentProcessId"]));
+                    }
+                }
             }
             // -1 means WMI returned no row. GetProcessById(-1) then throws, and the caller's empty
             // catch moves on to its own executable.
@@ -319,9 +319,9 @@ namespace SetStart
                         }
 
                         // 找TRCheck目录
-                        if (Regex.IsMatch(fi.Name, @"^[BIOS]+_(.)*\.") || Regex.IsMatch(fi.Name, @"^[FW]+_(.)*\.") || Regex.IsMatch(fi.Name, @"^[ME]+_(.)*\."))
+                        if (Regex.IsMatch(fi.Name, @"^BIOS_(.)*\.") || Regex.IsMatch(fi.Name, @"^FW_(.)*\.") || Regex.IsMatch(fi.Name, @"^ME_(.)*\."))
                         {
-                            // Names with a BIOS, FW or ME style prefix select the check tool.
+                            // Names with a BIOS_, FW_ or ME_ prefix select the check tool.
                             fileFlag = 3;
                             isFinished = true;
 
@@ -365,9 +365,10 @@ namespace SetStart
         /// <returns></returns>
         public static int CheckFile(string filePath)
         {
+            FileStream fs = null;
             try
             {
-                FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
+                fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
                 BinaryReader BR = new BinaryReader(fs);
                 string shortV = " ";
                 var temp = new byte[40];
@@ -398,6 +399,14 @@ namespace SetStart
             catch
             {
                 return -1;
+            }
+            finally
+            {
+                // Closes the file also when a read throws.
+                if (fs != null)
+                {
+                    fs.Close();
+                }
             }
         }
 
