@@ -244,6 +244,20 @@ namespace TRCheck
                     }
                 }
 
+                // The BIOS is checked before a later run's install starts by itself.
+                if (!opt.CheckModelBIOS())
+                {
+                    try
+                    {
+                        RegEditer.ClearReg();
+                        RegEditer.ClearUACFile();
+                        Environment.Exit(3002);
+                    }
+                    catch
+                    {
+                    }
+                }
+
                 BringToFront();
                 // After the first run, install starts automatically. The sender is null, which the
                 // handler never reads.
@@ -254,19 +268,6 @@ namespace TRCheck
                 }
 
                 Focus();
-            }
-
-            if (!opt.CheckModelBIOS())
-            {
-                try
-                {
-                    RegEditer.ClearReg();
-                    RegEditer.ClearUACFile();
-                    Environment.Exit(3002);
-                }
-                catch
-                {
-                }
             }
 
             BringToFront();
@@ -359,17 +360,17 @@ namespace TRCheck
                     // tested as set.
                     if ((labelDate.Font.Style & FontStyle.Underline) != 0)
                     {
-                        labelDate.Font = new Font(labelDate.Font, labelDate.Font.Style ^ FontStyle.Underline);
+                        SetDateFont(labelDate.Font.Style ^ FontStyle.Underline);
                     }
 
                     if ((labelDate.Font.Style & FontStyle.Italic) != 0)
                     {
-                        labelDate.Font = new Font(labelDate.Font, labelDate.Font.Style ^ FontStyle.Italic);
+                        SetDateFont(labelDate.Font.Style ^ FontStyle.Italic);
                     }
 
                     if ((labelDate.Font.Style & FontStyle.Strikeout) != 0)
                     {
-                        labelDate.Font = new Font(labelDate.Font, labelDate.Font.Style ^ FontStyle.Strikeout);
+                        SetDateFont(labelDate.Font.Style ^ FontStyle.Strikeout);
                     }
 
                     // Official, Test and NPI are underlined, R_D and MFG_DU are italic, and MRB is
@@ -379,14 +380,14 @@ namespace TRCheck
                         case MBasic.MachineType.Official:
                         case MBasic.MachineType.Test:
                         case MBasic.MachineType.NPI:
-                            labelDate.Font = new Font(labelDate.Font, labelDate.Font.Style | FontStyle.Underline);
+                            SetDateFont(labelDate.Font.Style | FontStyle.Underline);
                             break;
                         case MBasic.MachineType.R_D:
                         case MBasic.MachineType.MFG_DU:
-                            labelDate.Font = new Font(labelDate.Font, labelDate.Font.Style | FontStyle.Italic);
+                            SetDateFont(labelDate.Font.Style | FontStyle.Italic);
                             break;
                         case MBasic.MachineType.MRB:
-                            labelDate.Font = new Font(labelDate.Font, labelDate.Font.Style | FontStyle.Strikeout);
+                            SetDateFont(labelDate.Font.Style | FontStyle.Strikeout);
                             break;
                         default:
                             break;
@@ -428,6 +429,18 @@ namespace TRCheck
             // Keeps the caret at the end after the text is replaced in code.
             textBoxSN.SelectionStart = textBoxSN.Text.Length;
             textBoxSN.TextChanged += textBoxSN_TextChanged;
+        }
+
+        // Gives labelDate a copy of its font in the given style. The replaced font is disposed
+        // unless it is one of the shared fonts.
+        private void SetDateFont(FontStyle style)
+        {
+            Font oldFont = labelDate.Font;
+            labelDate.Font = new Font(oldFont, style);
+            if (oldFont != globalFont && oldFont != infoFont)
+            {
+                oldFont.Dispose();
+            }
         }
 
         // 按下ctrl，当超过3时，textBoxSN等变为显示
