@@ -93,7 +93,8 @@ namespace DriversSetup
             }
             set
             {
-                if (value < 0)
+                // The timer takes no interval below 1 ms.
+                if (value < 1)
                 {
                     this.timerAnimation.Interval = 100;
                 }
@@ -104,7 +105,7 @@ namespace DriversSetup
             }
         }
 
-        [Description("Maximum"), DefaultValue(typeof(int), "100")]
+        [Description("Maximum"), DefaultValue(typeof(int), "200")]
         public int Maximum
         {
             get
@@ -130,9 +131,9 @@ namespace DriversSetup
             // The fill width scales with this control's width. For example, with Width 400, number
             // 50 and Maximum 200, the ratio is 0.25 and the fill is 100 px.
             float num = this.Width;
-            // If Maximum is 0 the ratio is infinite or NaN, and Convert.ToInt32 throws
-            // OverflowException. A Value above Maximum makes the fill wider than the control.
-            float num2 = ((float)number) / ((float)((float)this.Maximum));
+            // With Maximum 0 the fill stays empty. A Value above Maximum makes the fill wider than
+            // the control.
+            float num2 = this.Maximum == 0 ? 0f : ((float)number) / ((float)((float)this.Maximum));
             this.pictureBoxProgress.Width = Convert.ToInt32((float)(num * num2));
         }
 

@@ -22,7 +22,7 @@ namespace DriversSetup
         private void FormMain_Shown(object sender, EventArgs e)
         {
             opt = new Operation();
-            // Without Detection.dll, Operation has told the user and asked the application to exit.
+            // Without a working Detection.dll, Operation has told the user and asked the application to exit.
             if (IsDisposed || !Visible)
             {
                 return;

@@ -58,8 +58,8 @@ namespace DriversSetup
 
             try
             {
-                // If construction throws, detect stays null and every member that reads it will
-                // throw a NullReferenceException.
+                // If construction throws, the error is shown and the app is told to exit, as
+                // without Detection.dll.
                 detect = new Detection(info);
             }
             catch (System.Threading.ThreadAbortException e)
@@ -70,6 +70,7 @@ namespace DriversSetup
             {
                 MessageBox.Show(exp.Message);
                 DetectBase.FileOperation.AppendToErrorLog(exp, "DriverSetup");
+                Application.Exit();
             }
         }
 
