@@ -22,7 +22,8 @@ namespace DriversSetup
         private void FormMain_Shown(object sender, EventArgs e)
         {
             opt = new Operation();
-            // Without a working Detection.dll, Operation has told the user and asked the application to exit.
+            // Without a working Detection.dll, Operation has told the user and asked the application
+            // to exit.
             if (IsDisposed || !Visible)
             {
                 return;
