@@ -7,7 +7,6 @@ namespace DriversSetup
 
     public class CustomProgressBar : UserControl
     {
-        // Fields
         private IContainer components;
         private int _max = 200;
         private int _step = 1;
@@ -15,7 +14,7 @@ namespace DriversSetup
         private Timer timerAnimation;
         private PictureBox pictureBoxProgress;
         private Label labelLoading;
-        // Methods
+
         public CustomProgressBar()
         {
             this.DoubleBuffered = true;
@@ -29,7 +28,6 @@ namespace DriversSetup
             this.labelLoading.Visible = false;
         }
 
-        // Properties
         protected override CreateParams CreateParams
         {
             get
@@ -125,21 +123,19 @@ namespace DriversSetup
             }
         }
 
-        // Methods
         public void SetPosition(int number)
         {
             // The fill width scales with this control's width. For example, with Width 400, number
             // 50 and Maximum 200, the ratio is 0.25 and the fill is 100 px.
-            float num = this.Width;
+            float width = this.Width;
             // With Maximum 0 the fill stays empty. A Value above Maximum makes the fill wider than
             // the control.
-            float num2 = this.Maximum == 0 ? 0f : ((float)number) / ((float)((float)this.Maximum));
-            this.pictureBoxProgress.Width = Convert.ToInt32((float)(num * num2));
+            float ratio = this.Maximum == 0 ? 0f : (float)number / this.Maximum;
+            this.pictureBoxProgress.Width = Convert.ToInt32(width * ratio);
         }
 
         public void PerformStep()
         {
-            Image image = this.pictureBoxProgress.Image;
             // A step that would reach or pass Maximum snaps to Maximum. With Value 198, Step 2 and
             // Maximum 200, the else branch runs, stopping the animation and hiding the label.
             if ((this.Value + this.Step) < this.Maximum)
@@ -206,7 +202,7 @@ namespace DriversSetup
             this.pictureBoxProgress.InitialImage = null;
             this.pictureBoxProgress.Location = new Point(2, 2);
             this.pictureBoxProgress.Name = "pictureBoxProgress";
-            this.pictureBoxProgress.Size = new Size(0x169, 20);
+            this.pictureBoxProgress.Size = new Size(361, 20);
             this.pictureBoxProgress.TabIndex = 0;
             this.pictureBoxProgress.TabStop = false;
             this.pictureBoxProgress.Click += new EventHandler(this.pictureBoxProgress_Click);
@@ -216,7 +212,7 @@ namespace DriversSetup
             this.labelLoading.ImageAlign = ContentAlignment.MiddleRight;
             this.labelLoading.Location = new Point(0, 0);
             this.labelLoading.Name = "labelLoading";
-            this.labelLoading.Size = new Size(0xaf, 0x18);
+            this.labelLoading.Size = new Size(175, 24);
             this.labelLoading.TabIndex = 1;
             this.labelLoading.Text = "Loading...";
             this.labelLoading.Click += new EventHandler(this.labelLoading_Click);
@@ -227,7 +223,7 @@ namespace DriversSetup
             base.Controls.Add(this.pictureBoxProgress);
             this.DoubleBuffered = true;
             base.Name = "CustomProgressBar";
-            base.Size = new Size(0x25b, 0x18);
+            base.Size = new Size(603, 24);
             ((ISupportInitialize)this.pictureBoxProgress).EndInit();
             base.ResumeLayout(false);
         }

@@ -8,8 +8,6 @@ using System.Windows.Forms;
 using DetectBase;
 using IOBasic;
 
-using p2096 = DriversSetup.Properties.Resources;
-
 namespace DriversSetup
 {
     /// <summary>
@@ -94,7 +92,7 @@ namespace DriversSetup
         {
             get
             {
-                return p2096._2019;
+                return Properties.Resources._2019;
             }
         }
 
@@ -102,7 +100,6 @@ namespace DriversSetup
         {
             get
             {
-                string tempStr = "";
                 // An unrecognised brand shows the raw brand text in brackets instead of a model
                 // name.
                 if (!detect.CheckBrand())
@@ -111,15 +108,13 @@ namespace DriversSetup
                 }
                 else
                 {
-                    
-                    tempStr = GetString("TRBrand") + " ";
                     string modelName = detect.StdModelName;
                     if (string.IsNullOrEmpty(modelName))
                     {
                         modelName = GetLocalString("ModelUnknown");
                     }
 
-                    return GetLocalString("ModelText") + tempStr + modelName;
+                    return GetLocalString("ModelText") + GetString("TRBrand") + " " + modelName;
                 }
             }
         }
