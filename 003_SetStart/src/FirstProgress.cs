@@ -300,7 +300,7 @@ namespace SetStart
                         {
                             // A prefix made only of zeros, e.g. 000_x.exe, selects the unpacker.
                             // Other digit prefixes select setup.
-                            if (Regex.IsMatch(fi.Name, @"^[00]+_(.)*\."))
+                            if (Regex.IsMatch(fi.Name, @"^0+_(.)*\."))
                             {
                                 fileFlag = 1;
                                 
@@ -369,27 +369,24 @@ namespace SetStart
             try
             {
                 fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-                BinaryReader BR = new BinaryReader(fs);
-                string shortV = " ";
-                var temp = new byte[40];
+                BinaryReader reader = new BinaryReader(fs);
                 // Skips to 31 bytes before the end. A 40-byte read there returns only those 31
                 // bytes, e.g. bytes 969 to 999 of a 1000-byte file. Files shorter than 31 bytes
                 // make the skip negative, ReadBytes throws, and the result is -1.
-                var seek = BR.BaseStream.Length - 31;
-                BR.ReadBytes((int)seek);
-                temp = BR.ReadBytes(40);
-                shortV = Encoding.Default.GetString(temp);
-                BR.Close();
+                var seek = reader.BaseStream.Length - 31;
+                reader.ReadBytes((int)seek);
+                string tailText = Encoding.Default.GetString(reader.ReadBytes(40));
+                reader.Close();
                 fs.Close();
 
                 // Case-insensitive match. The returns map to fileFlag: 2 starts the setup program
                 // and 1 starts the unpacker.
-                if (shortV.ToLower().IndexOf("DALRAVIA driver setup".ToLower()) > -1)
+                if (tailText.ToLower().IndexOf("DALRAVIA driver setup".ToLower()) > -1)
                 {
                     return 2;
                 }
 
-                if (shortV.ToLower().IndexOf("DALRAVIA driver wizard".ToLower()) > -1)
+                if (tailText.ToLower().IndexOf("DALRAVIA driver wizard".ToLower()) > -1)
                 {
                     return 1;
                 }
