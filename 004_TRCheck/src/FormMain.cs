@@ -94,19 +94,19 @@ namespace TRCheck
         {
             if (strAry != null && strAry.Length > 0)
             {
-                int num = 0;
-                int num2 = 0;
+                int longestLength = 0;
+                int longestIndex = 0;
                 for (int i = 0; i < strAry.Length; i++)
                 {
                     // The strict comparison means the first of several equally long entries wins.
-                    if (strAry[i].Length > num)
+                    if (strAry[i].Length > longestLength)
                     {
-                        num = strAry[i].Length;
-                        num2 = i;
+                        longestLength = strAry[i].Length;
+                        longestIndex = i;
                     }
                 }
 
-                return strAry[num2].Trim();
+                return strAry[longestIndex].Trim();
             }
 
             // Also reached when every token was removed, such as input made only of separators, so

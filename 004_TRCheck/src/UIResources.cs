@@ -43,22 +43,19 @@ namespace TRCheck
         /// </summary>
         public static Font InitFonts(FontName fn, int fontSize)
         {
-            byte[] font = null;
-            int len = 0;
+            byte[] font = Properties.Resources.OPS3_0;
+            int len = font.Length;
 
-            font = Properties.Resources.OPS3_0;
-            len = Properties.Resources.OPS3_0.Length;
-
-            IntPtr mpd = Marshal.AllocCoTaskMem(font.Length);
-            Marshal.Copy(font, 0, mpd, font.Length);
+            IntPtr fontBuffer = Marshal.AllocCoTaskMem(font.Length);
+            Marshal.Copy(font, 0, fontBuffer, font.Length);
             uint cFonts = 0;
 
             // The font is registered with both GDI+ and GDI, so controls that draw with GDI can
             // use it too. The buffer is freed right after, since both calls keep their own copy.
-            pfc.AddMemoryFont(mpd, len);
-            AddFontMemResourceEx(mpd, (uint)len, IntPtr.Zero, ref cFonts);
+            pfc.AddMemoryFont(fontBuffer, len);
+            AddFontMemResourceEx(fontBuffer, (uint)len, IntPtr.Zero, ref cFonts);
 
-            Marshal.FreeCoTaskMem(mpd);
+            Marshal.FreeCoTaskMem(fontBuffer);
 
             globalFont = new Font(pfc.Families[0], fontSize);
 
